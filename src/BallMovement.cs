@@ -3,8 +3,9 @@ using UnityEngine;
 
 public class BallMovement : MonoBehaviour
 {
-    private static float throwForceInXandY = 80f;
-    private static float throwForceInZ = 2350f;
+    // Forces of one throw, whatever the frame rate: the strength of one 60 fps frame.
+    private static float throwForceInXandY = 80f / 60;
+    private static float throwForceInZ = 2350f / 60;
 
     public AudioSource BallSound;
 
@@ -67,11 +68,12 @@ public class BallMovement : MonoBehaviour
                 {
                     rb.isKinematic = false;
                     // Force scales inversely with swipe duration, so a faster flick throws
-                    // farther; e.g. a 0.25 s swipe gives 2350/0.25 = 9400 before the deltaTime
-                    // factor. A zero interval would divide by zero.
-                    rb.AddForce(-direction.x * throwForceInXandY * Time.deltaTime, -direction.y * throwForceInXandY * Time.deltaTime, (throwForceInZ / timeinterval) * Time.deltaTime);
+                    // farther; e.g. a 0.25 s swipe gives 2350/60/0.25 = 157. A zero interval would
+                    // divide by zero.
+                    rb.AddForce(-direction.x * throwForceInXandY, -direction.y * throwForceInXandY, throwForceInZ / timeinterval);
                     BallSound.Play();
-                    StartCoroutine(newBall());
+                    // Run by the GameManager, so the next ball comes even if this one is gone first.
+                    GameManager.Instance.StartCoroutine(newBall());
                     // Cleans up a ball that neither scores nor hits a miss collider.
                     Destroy(gameObject, 10f);
                 }
@@ -89,6 +91,6 @@ public class BallMovement : MonoBehaviour
     {
         yield return new WaitForSeconds(0.8f);
         GameManager.Instance.spawnBall();
-        Destroy(GetComponent<BallMovement>());
+        Destroy(this);
     }
 }

@@ -96,7 +96,10 @@ public class GameManager : MonoBehaviour
     }
     public void startGame()
     {
+        score = 0;
+        LivesLeft = 5;
         gameOver = false;
+        GameOverMenu.SetActive(false);
         StartMenu.SetActive(false);
         startMenu = false;
 

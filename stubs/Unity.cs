@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine: only what the scripts in src/ call and the host drives, written
-// from those callers. No physics, rendering or audio: the host reports contacts, a sound or a
-// vibration prints a line, a force is only kept.
+// Stand-in for the Unity engine, not the engine: only what src/ and the host call, written from
+// those callers (see README.md).
 using System;
 using System.Collections;
 using System.Collections.Generic;

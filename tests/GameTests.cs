@@ -43,7 +43,11 @@ public class GameTests
         Assert.Contains("Sound: ball", console.ToString());
         Assert.Contains("balls: 1", Do("wait 0.7"));
         Assert.Contains("balls: 2", Do("wait 0.2"));
-        Assert.Contains("thrown: (-133, 1333, 157)", Do("swipe 540 300 440 1300 0.25"));
+        Assert.Contains("thrown: (-133, 1333, 157)", Do("swipe 540 300 440 1300 0.25", "wait 1"));
+        Time.deltaTime = 1 / 30f;
+        var slowFrames = Do("swipe 540 300 440 1300 0.5");
+        Time.deltaTime = 1 / 60f;
+        Assert.Contains("thrown: (-133, 1333,", slowFrames);
     }
 
     [Fact]
@@ -80,9 +84,9 @@ public class GameTests
         Do("hoop");
         for (var lives = 4; lives > 0; lives--)
         {
-            Throw();
-            var screen = Do("miss");
+            var screen = Do("swipe 540 300 600 1300 0.25", "miss");
             Assert.Contains($"Lives \"{lives}\" | Message \"Try Again!\" | menus: none", screen);
+            Assert.Contains("balls: 1", Do("wait 1"));
         }
         Assert.Contains("The phone vibrates", console.ToString());
         Throw();
@@ -121,7 +125,12 @@ public class GameTests
     public void MenuDuringAGameEndsTheRunAndQuitEndsTheProgram()
     {
         Do("start");
-        Assert.Contains("Final \"Your Score : 0\" | menus: start, game over | balls: 0", Do("menu"));
+        Throw();
+        Do("hoop");
+        Throw();
+        Do("miss", "wait 1.1");
+        Assert.Contains("Final \"Your Score : 1\" | menus: start, game over | balls: 0", Do("menu"));
+        Assert.Matches("Score \"0\".*Lives \"5\".*menus: none", Do("start"));
         Console.SetIn(new StringReader("quit\nstart"));
         Program.Main();
         Assert.DoesNotContain("Lives \"5\"", console.ToString());
