@@ -12,7 +12,7 @@ public class BallMovement : MonoBehaviour
     private Vector2 startPos;
     private Vector2 endPos;
     private Vector2 direction;
-    private float touchTImeStart;
+    private float touchTimeStart;
     private float touchTimeFinish;
     private float timeinterval;
     private bool fingerDown;
@@ -45,7 +45,7 @@ public class BallMovement : MonoBehaviour
                     if (hit.collider.CompareTag("Player"))
                     {
                         fingerDown = true;
-                        touchTImeStart = Time.time;
+                        touchTimeStart = Time.time;
                         startPos = Input.GetTouch(0).position;
                     }
 
@@ -58,7 +58,7 @@ public class BallMovement : MonoBehaviour
             {
                 fingerDown = false;
                 touchTimeFinish = Time.time;
-                timeinterval = touchTimeFinish - touchTImeStart;
+                timeinterval = touchTimeFinish - touchTimeStart;
                 endPos = Input.GetTouch(0).position;
                 // Start minus end, so the force below negates it to push the ball the way the
                 // finger moved.
