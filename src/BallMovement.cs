@@ -37,7 +37,6 @@ public class BallMovement : MonoBehaviour
             if(Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 Ray r = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
-                Touch touch = Input.GetTouch(0);
                 if (Physics.Raycast(r, out RaycastHit hit))
                 {
                     // Only a touch that begins on the ball itself (tagged "Player") arms the
