@@ -43,7 +43,7 @@ public class GameOver : MonoBehaviour
         if (showText == true)
         {
             ShowHideText.enabled = true;
-            ShowHideText.GetComponent<Text>().text = "Try Again!";
+            ShowHideText.text = "Try Again!";
             countDownTime -= Time.deltaTime;
 
         }
